@@ -88,4 +88,159 @@ public class Jobs
 		Run(0.2f);
 		Assert.Null(GameObject.Find("Lights"));
 	}
+
+	// A race started at once (reload = no), with the player's car far from the track.
+	static Player Racing()
+	{
+		Open(1, "reload=no");
+		Run(0.02f);
+		player.transform.position = farAway;
+		return player;
+	}
+
+	[Fact]
+	public void MenuStartsAgainAtOnceOrQuits()
+	{
+		Open(1);
+		GameObject first = player.gameObject;
+		Run(4.9f);
+		Assert.Equal(new[] { "START", "2D", "3D", "Dron", "QUIT" }, GUI.buttons);
+		Click(100, 100);
+		Assert.Equal("", File.ReadAllText("PlayerPrefs.txt"));
+		Run(0.2f);
+		Assert.Same(first, player.gameObject);
+		Assert.Equal("Start", player.Game);
+		Assert.Empty(GUI.buttons);
+
+		Open(1);
+		first = player.gameObject;
+		Click(1036, 756);
+		Assert.Equal("no", PlayerPrefs.GetString("reload"));
+		Run(0.02f);
+		Assert.NotSame(first, player.gameObject);
+		Assert.Equal("Start", player.Game);
+
+		Open(1);
+		Click(1036, 432);
+		Assert.Equal("no8", PlayerPrefs.GetString("reload"));
+		Assert.False(Application.isPlaying);
+	}
+
+	[Fact]
+	public void ViewChoiceIsSavedAndRestoredAtTheNextStart()
+	{
+		foreach (var (x, saved, camera) in new[] { (556f, "2D", "Camera2D"), (940f, "3D", "Camera3D"), (1324f, "3DD", "Camera3DD") })
+		{
+			Open(1);
+			Click(x, 594);
+			Assert.Equal(saved, PlayerPrefs.GetString("Graphic"));
+			Assert.Equal(new[] { camera }, EnabledCameras());
+			Program.Open(1);
+			Run(0.02f);
+			Assert.Equal(new[] { camera }, EnabledCameras());
+		}
+	}
+
+	[Fact]
+	public void PressStartsTheCarAndSpeedGrowsByTheBandsUpTo130()
+	{
+		Player car = Racing();
+		Input.mouseButton = true;
+		Run(1);
+		Assert.Equal(1, car.drive);
+		Assert.Equal(3, car.Speed);
+		Input.mouseButton = false;
+		Assert.Equal(new[] { 3f, 33, 55, 70 }, Speeds(() => car.Speed, 1.2f).Take(4));
+		Assert.True(car.transform.position.x > farAway.x + 20);
+		float shown = float.Parse(Text("GUI_Speed").Replace(" km/h", ""));
+		Assert.Equal(shown / 20, car.GetComponent<AudioSource>().pitch, 0.03f);
+		Assert.Matches(@"^\d+:\d\d:\d\d\d$", Text("GUI_Time"));
+		car.transform.eulerAngles = new Vector3(30, 90, 85);
+		Run(0.02f);
+		Assert.Equal(new Vector3(0, 2.3876f, 0), new Vector3(car.transform.eulerAngles.x, car.transform.position.y, car.transform.eulerAngles.z));
+
+		car.Speed = 125;
+		Run(3);
+		Assert.Equal("130 km/h", Text("GUI_Speed"));
+		Assert.Equal(6.5f, car.GetComponent<AudioSource>().pitch);
+	}
+
+	[Fact]
+	public void KeysAndTouchesOnTheButtonsSteerAndCostSpeed()
+	{
+		Player car = Racing();
+		car.drive = 1;
+		car.Speed = 100;
+		foreach (var (key, touch, heading) in new[] { (KeyCode.E, 0f, 140f), (KeyCode.Q, 0f, 90f) , (default, 1700f, 140f), (default, 190f, 90f), (default, 960f, 90f) })
+		{
+			if (touch == 0) Input.keys.Add(key);
+			else Input.touches = new[] { new Touch { position = new Vector2(touch, 150) } };
+			Run(0.5f);
+			Input.keys.Clear();
+			Input.touches = new Touch[0];
+			Assert.Equal(heading, car.transform.eulerAngles.y, 0.5f);
+		}
+		Assert.True(car.Speed < 100);
+		foreach (var (before, after) in new[] { (125f, 123.3f), (100f, 99.5f), (80f, 79.7f), (60f, 59.8f), (40f, 39.9f), (20f, 20f) })
+		{
+			car.Speed = before;
+			car.ChamujeNaZakretach();
+			Assert.Equal(after, car.Speed, 0.001f);
+		}
+	}
+
+	[Fact]
+	public void BandOrTapeEndsTheRun()
+	{
+		foreach (string name in new[] { "Band", "TASMA" })
+		{
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);
+			Player car = Racing();
+			car.Speed = 100;
+			Touch(car.gameObject, name);
+			Assert.Equal("End", car.Game);
+			Assert.Equal(90, car.motor.localEulerAngles.z, 0.01f);
+			Assert.Equal(0, car.Speed);
+			Assert.Contains("PlayOneShot alarm_sound", log.ToString());
+			Assert.Contains("Handheld.Vibrate", log.ToString());
+			Assert.Contains("START", GUI.buttons);
+		}
+	}
+
+	[Fact]
+	public void ComputerCarOrGrassHalvesSpeedOnceASecondAndTheHoleQuarters()
+	{
+		Player car = Racing();
+		car.Speed = 100;
+		Touch(car.gameObject, "PC1");
+		Assert.Equal(50, car.Speed);
+		Assert.Equal(1, car.one_vibration);
+		Touch(car.gameObject, "PC1");
+		Assert.Equal(50, car.Speed);
+		Run(1);
+		Touch(car.gameObject, "Grass");
+		Assert.Equal(25, car.Speed);
+		Run(1);
+		Touch(car.gameObject, "PC1");
+		Assert.Equal(20, car.Speed);
+		Touch(car.gameObject, "Dziura");
+		Assert.Equal(5, car.Speed);
+	}
+
+	[Fact]
+	public void CheckpointCountsOnceInFiveSecondsAndTheFifthEndsTheRace()
+	{
+		Player car = Racing();
+		for (int lap = 1; lap <= 4; lap++)
+		{
+			Touch(car.gameObject, "CHECKPOINT");
+			Touch(car.gameObject, "CHECKPOINT");
+			Assert.Equal(lap + "/4", Text("GUI_Lap"));
+			Run(5);
+		}
+		Touch(car.gameObject, "CHECKPOINT");
+		Assert.Equal("End", car.Game);
+		Assert.Equal("4/4", Text("GUI_Lap"));
+	}
 }
