@@ -243,4 +243,94 @@ public class Jobs
 		Assert.Equal("End", car.Game);
 		Assert.Equal("4/4", Text("GUI_Lap"));
 	}
+
+	[Fact]
+	public void ComputerCarsWaitThenLapTheWholeRingUntilSixAndCrawl()
+	{
+		Open(1);
+		PC[] cars = { PC1, GameObject.Find("PC2").GetComponent<PC>() };
+		Run(4.7f);
+		Assert.All(cars, car => Assert.Equal(0, car.drive));
+		Run(0.9f);
+		Assert.All(cars, car => Assert.Equal(1, car.drive));
+		List<string> targets = new List<string> { "CH1" };
+		for (int i = 0; i < 20000 && PC1.Game != "End"; i++)
+		{
+			Run(0.02f);
+			if (PC1.target.gameObject.name != targets.Last()) targets.Add(PC1.target.gameObject.name);
+		}
+		Assert.Equal(6, PC1.Lap);
+		Assert.True(targets.Count >= 31);
+		Assert.Equal(targets.Select((name, i) => "CH" + (i % 6 + 1)), targets);
+		Assert.Equal(new[] { 0.59f, 0, 0 }, new[] { PC1.transform.position.y, MathF.Round(PC1.transform.rotation.x, 3), MathF.Round(PC1.transform.rotation.z, 3) });
+		Vector3 before = PC1.transform.position;
+		Run(2);
+		Assert.InRange(Distance(before, PC1.transform.position), 5, 15);
+	}
+
+	[Fact]
+	public void ComputerCarSpeedChangesByTheBandsOnStraightsAndTurnsAndKeepsTo130()
+	{
+		Open(1);
+		PC car = PC1;
+		Touch(car.gameObject, "Band");
+		Assert.Equal(20, car.moveSpeed);
+		Touch(car.gameObject, "Dziura");
+		Assert.Equal(-20, car.moveSpeed);
+		Run(5.6f);
+		car.OdchylenieV3 = new Vector3(0, 0, 0);
+		car.target = new GameObject("Far").transform;
+		foreach (var (heading, speeds) in new[] { (0f, new[] { 4.5f, 34.5f, 56.5f, 71.5f }), (90f, new[] { 110f, 100, 90 }) })
+		{
+			car.transform.position = new Vector3(0, 0.59f, -2000);
+			car.transform.rotation = Quaternion.Euler(0, heading, 0);
+			car.target.position = car.transform.position + car.transform.forward * 100000;
+			Run(0.02f);
+			car.moveSpeed = speeds[0];
+			Assert.Equal(speeds, Speeds(() => car.moveSpeed, 2.2f).Take(speeds.Length));
+		}
+		car.transform.rotation = Quaternion.identity;
+		car.target.position = car.transform.position + car.transform.forward * 100000;
+		car.moveSpeed = 125;
+		Run(5);
+		Assert.Equal(new[] { 130f, 131 }, Speeds(() => car.moveSpeed, 2).Distinct().OrderBy(speed => speed));
+	}
+
+	[Fact]
+	public void FollowCamerasEaseBehindAndAboveThePlayerAndLookAtIt()
+	{
+		Transform car = Racing().transform;
+		Transform near = GameObject.Find("Camera3D").transform, drone = GameObject.Find("Camera3DD").transform;
+		Run(0.02f);
+		Assert.True(Distance(near.position, car.TransformPoint(0, 3, -6)) > 100);
+		Run(3);
+		Assert.Equal(0, Distance(near.position, car.TransformPoint(0, 3, -6)), 0.01f);
+		Assert.Equal(0, Distance(drone.position, car.TransformPoint(0, 15, -20)), 0.01f);
+		Assert.Equal(0, Distance(near.forward, (car.position - near.position) * (1 / Distance(car.position, near.position))), 0.001f);
+		near.GetComponent<Camera>().smoothRotation = false;
+		near.rotation = Quaternion.identity;
+		Run(0.02f);
+		Assert.Equal(0, Distance(near.forward, (car.position - near.position) * (1 / Distance(car.position, near.position))), 0.001f);
+	}
+
+	[Fact]
+	public void TouchButtonsAreSizedAndPlacedFromScreenPercentages()
+	{
+		Open(1);
+		Run(0.02f);
+		GUITexture left = GameObject.Find("Left").GetComponent<GUITexture>(), right = GameObject.Find("Right").GetComponent<GUITexture>();
+		Assert.Equal(new Rect(0, 0, 192, 192), left.pixelInset);
+		Assert.Equal(new Vector3(0.85f, 0.05f, 0), right.transform.position);
+		Assert.True(left.HitTest(new Vector2(100, 240)) && right.HitTest(new Vector2(1820, 60)));
+		Assert.False(left.HitTest(new Vector2(300, 100)) || right.HitTest(new Vector2(1700, 250)));
+	}
+
+	[Fact]
+	public void GroundAndWallTexturesTileByTheirScale()
+	{
+		Open(1);
+		Run(0.02f);
+		Assert.Equal(new Vector2(400 * 0.667f, 400 * 0.667f), GameObject.Find("Ground").GetComponent<Renderer>().material.mainTextureScale);
+		Assert.Equal(new Vector2(400 * 0.667f, 20 * 0.667f), GameObject.Find("Wall").GetComponent<Renderer>().material.mainTextureScale);
+	}
 }
