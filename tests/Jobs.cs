@@ -306,11 +306,12 @@ public class Jobs
 		Run(3);
 		Assert.Equal(0, Distance(near.position, car.TransformPoint(0, 3, -6)), 0.01f);
 		Assert.Equal(0, Distance(drone.position, car.TransformPoint(0, 15, -20)), 0.01f);
-		Assert.Equal(0, Distance(near.forward, (car.position - near.position) * (1 / Distance(car.position, near.position))), 0.001f);
+		float LookError() => Distance(near.forward, (car.position - near.position) * (1 / Distance(car.position, near.position)));
+		Assert.Equal(0, LookError(), 0.001f);
 		near.GetComponent<Camera>().smoothRotation = false;
 		near.rotation = Quaternion.identity;
 		Run(0.02f);
-		Assert.Equal(0, Distance(near.forward, (car.position - near.position) * (1 / Distance(car.position, near.position))), 0.001f);
+		Assert.Equal(0, LookError(), 0.001f);
 	}
 
 	[Fact]

@@ -35,7 +35,7 @@ namespace UnityEngine
                 unstarted.Remove(script);
                 Send(script, "Start");
             }
-            Touch();
+            SendEnters();
             foreach (MonoBehaviour script in Scripts()) if (script.enabled) Send(script, "Update");
             foreach (var coroutine in coroutines.ToArray())
             {
@@ -74,7 +74,7 @@ namespace UnityEngine
         }
 
         // Trigger and collision enters for the pairs of spheres that start to overlap this frame.
-        static void Touch()
+        static void SendEnters()
         {
             Collider[] colliders = GameObject.scene.SelectMany(obj => obj.components.OfType<Collider>()).ToArray();
             for (int i = 0; i < colliders.Length; i++)
