@@ -95,8 +95,9 @@ public static class Program
 			i += 2;
 		}
 		Input.touches = touches.ToArray();
-		Input.mouseButton = Input.mouseButtonDown || words.Contains("mouse");
-		return words.Contains("mouse");
+		bool mouse = words.Contains("mouse");
+		Input.mouseButton = Input.mouseButtonDown || mouse;
+		return mouse;
 	}
 
 	static void Status()
@@ -172,8 +173,8 @@ public static class Program
 		top.AddComponent<UnityEngine.Camera>().enabled = false;
 		top.transform.position = new Vector3(0, 400, 0);
 		top.transform.rotation = Quaternion.Euler(90, 0, 0);
-		Follow("Camera3D", 6, 3).enabled = true;
-		Follow("Camera3DD", 20, 15).enabled = false;
+		Follow("Camera3D", car.transform, 6, 3).enabled = true;
+		Follow("Camera3DD", car.transform, 20, 15).enabled = false;
 		foreach (string name in new[] { "GUI_Lap", "GUI_Speed", "GUI_Time" }) new GameObject(name).AddComponent<GUIText>();
 
 		GameObject ground = new GameObject("Ground");
@@ -214,12 +215,12 @@ public static class Program
 		return button.AddComponent<GUITexture>();
 	}
 
-	static UnityEngine.Camera Follow(string name, float distance, float height)
+	static UnityEngine.Camera Follow(string name, Transform target, float distance, float height)
 	{
 		GameObject view = new GameObject(name);
 		view.transform.position = new Vector3(-40 - distance, height, -R);
 		Camera follow = view.AddComponent<Camera>();
-		follow.target = GameObject.Find("Player").transform;
+		follow.target = target;
 		follow.distance = distance;
 		follow.height = height;
 		return view.AddComponent<UnityEngine.Camera>();

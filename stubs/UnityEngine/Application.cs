@@ -36,7 +36,7 @@ namespace UnityEngine
                 Send(script, "Start");
             }
             SendEnters();
-            foreach (MonoBehaviour script in Scripts()) if (script.enabled) Send(script, "Update");
+            foreach (MonoBehaviour script in All<MonoBehaviour>()) if (script.enabled) Send(script, "Update");
             foreach (var coroutine in coroutines.ToArray())
             {
                 if (coroutine.frame == Time.frameCount || Time.time < coroutine.resumeAt) continue;
@@ -44,7 +44,7 @@ namespace UnityEngine
                 if (GameObject.scene.Contains(coroutine.owner.gameObject)) Resume(coroutine.owner, coroutine.routine);
             }
             GUI.buttons.Clear();
-            foreach (MonoBehaviour script in Scripts()) if (script.enabled) Send(script, "OnGUI");
+            foreach (MonoBehaviour script in All<MonoBehaviour>()) if (script.enabled) Send(script, "OnGUI");
             foreach (Object obj in destroyed) GameObject.scene.Remove(obj as GameObject);
             destroyed.Clear();
             if (pendingLevel < 0) return;
@@ -64,7 +64,7 @@ namespace UnityEngine
             coroutines.Add((owner, routine, Time.time + wait, Time.frameCount));
         }
 
-        static MonoBehaviour[] Scripts() => GameObject.scene.SelectMany(obj => obj.components.OfType<MonoBehaviour>()).ToArray();
+        static T[] All<T>() => GameObject.scene.SelectMany(obj => obj.components.OfType<T>()).ToArray();
 
         // Messages are found by name, private ones too; an IEnumerator one runs as a coroutine.
         static void Send(MonoBehaviour script, string message, params object[] args)
@@ -76,7 +76,7 @@ namespace UnityEngine
         // Trigger and collision enters for the pairs of spheres that start to overlap this frame.
         static void SendEnters()
         {
-            Collider[] colliders = GameObject.scene.SelectMany(obj => obj.components.OfType<Collider>()).ToArray();
+            Collider[] colliders = All<Collider>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
