@@ -170,7 +170,7 @@ yield return new WaitForSeconds(karma + 4.8f);
 	
 	// Six passes of START end this car's race.
 	if(hit.gameObject.name == "START"){Lap+=1; UnityEngine.Debug.Log("+1 Lap"); if(Lap>=6){Game="End";}}
-	if(hit.gameObject.name == "Dziura"){ moveSpeed -= 40;}
+	if(hit.gameObject.name == "Dziura"){ moveSpeed -= 40; if(moveSpeed<0){moveSpeed=0;}}
 	// Each checkpoint hands on to the next; CH6 wraps to CH1, so all six must be assigned.
 	if(hit.gameObject.name == "CH1"){ target = CH2; UnityEngine.Debug.Log("target=CH1");}	
 	if(hit.gameObject.name == "CH2"){ target = CH3; UnityEngine.Debug.Log("target=CH2");}	

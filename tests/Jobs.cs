@@ -276,7 +276,7 @@ public class Jobs
 		Touch(car.gameObject, "Band");
 		Assert.Equal(20, car.moveSpeed);
 		Touch(car.gameObject, "Dziura");
-		Assert.Equal(-20, car.moveSpeed);
+		Assert.Equal(0, car.moveSpeed);
 		Run(5.6f);
 		car.OdchylenieV3 = new Vector3(0, 0, 0);
 		car.target = new GameObject("Far").transform;
