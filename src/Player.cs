@@ -260,23 +260,21 @@ if(Speed<0){Speed=0;}
     // over-80 tests reset the car.
     if(transform.localEulerAngles.z >80 || motor.transform.localEulerAngles.z < -85) //Sprawdzamy czy samochod nie przekonczyl rotacji na co nie manujemy(na zewnatrz asetu)
 		 {
-			int z = 0; 
-			Vector3 position = transform.localEulerAngles; 
-			position.z = z; 
-			transform.localEulerAngles = position; 
+			Vector3 angles = transform.localEulerAngles; 
+			angles.z = 0; 
+			transform.localEulerAngles = angles; 
 		 }
 	if(transform.localEulerAngles.x >80 || motor.transform.localEulerAngles.x < -85) //Sprawdzamy czy samochod nie przekonczyl rotacji na co nie manujemy(na zewnatrz asetu)
 		 {
-			int x = 0; 
-			Vector3 pos = transform.localEulerAngles; 
-			pos.x = x; 
-			transform.localEulerAngles = pos; 
+			Vector3 angles = transform.localEulerAngles; 
+			angles.x = 0; 
+			transform.localEulerAngles = angles; 
 		 }
 	// Fixed height keeps the car on the flat track.
 	float y = 2.3876f;//Wysokosc samochodu wzgledem mapy, na srodku mapy wspolrzedna z = 0;
-	Vector3 position333 = transform.position; 
-	position333.y = y; 
-	transform.position = position333; 
+	Vector3 position = transform.position; 
+	position.y = y; 
+	transform.position = position; 
 	}
 	void OnCollisionEnter(UnityEngine.Collision hit2) 
 	{
@@ -286,11 +284,10 @@ if(Speed<0){Speed=0;}
       if(Game =="Start")
       {
       Game="End";
-      int y = 90;
-      Vector3 position = motor.localEulerAngles;
+      Vector3 angles = motor.localEulerAngles;
       // Rolls the motor model 90 degrees to show the crash.
-      position.z = y;
-      motor.localEulerAngles = position;
+      angles.z = 90;
+      motor.localEulerAngles = angles;
       // Dividing by the source volume makes the alarm play at about 0.8 whatever the set volume.
       GetComponent<AudioSource>().PlayOneShot(alarm_sound, 0.8f/GetComponent<AudioSource>().volume);
 	  print ("Player uderzyĹ‚ w bande");
