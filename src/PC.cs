@@ -21,7 +21,7 @@ void Update () {
       if(drive==1)
       {
       // Moves only after Start sets drive to 1, so cars wait at the grid.
-      myTransform.position += myTransform.forward * moveSpeed * 1 * Time.deltaTime; // SZYBKOSC I CAŁA JAZDA
+      myTransform.position += myTransform.forward * moveSpeed * Time.deltaTime; // SZYBKOSC I CAŁA JAZDA
 	  // Started every frame, but one_speed makes only one coroutine change speed per half second;
 	  // the rest do nothing.
 	  StartCoroutine(Speed());
@@ -147,13 +147,11 @@ yield return new WaitForSeconds(karma + 4.8f);
       Vector3 position = transform.position;
       position.y = y;
       transform.position = position;
-      int x = 0;
       Vector3 rotX = transform.eulerAngles;
-      rotX.x = x;
+      rotX.x = 0;
       transform.eulerAngles = rotX;
-      int z = 0;
       Vector3 rotZ = transform.eulerAngles;
-      rotZ.z = z;
+      rotZ.z = 0;
       transform.eulerAngles = rotZ;
   }
 	void OnCollisionEnter(UnityEngine.Collision hit2) 
