@@ -154,9 +154,9 @@ yield return new WaitForSeconds(karma + 4.8f);
       rotZ.z = 0;
       transform.eulerAngles = rotZ;
   }
-	void OnCollisionEnter(UnityEngine.Collision hit2) 
+	void OnCollisionEnter(UnityEngine.Collision collision) 
 	{
-	if (hit2.gameObject.tag == "band")
+	if (collision.gameObject.tag == "band")
 	{
 	UnityEngine.Debug.Log("PC uderzył w bande");
 	moveSpeed = 20;

@@ -276,10 +276,10 @@ if(Speed<0){Speed=0;}
 	position.y = y; 
 	transform.position = position; 
 	}
-	void OnCollisionEnter(UnityEngine.Collision hit2) 
+	void OnCollisionEnter(UnityEngine.Collision collision) 
 	{
 	// Hitting a barrier ends the run only once, while Game is Start.
-	if(hit2.gameObject.tag == "band" || hit2.gameObject.name == "TASMA")
+	if(collision.gameObject.tag == "band" || collision.gameObject.name == "TASMA")
 	{
       if(Game =="Start")
       {
@@ -295,11 +295,11 @@ if(Speed<0){Speed=0;}
 	  Speed=0;
       }
 	}
-	if(hit2.gameObject.tag == "PC")
+	if(collision.gameObject.tag == "PC")
 	{
 	 StartCoroutine(SpeedDown());
 	}
-	if(hit2.gameObject.tag == "trawa")
+	if(collision.gameObject.tag == "trawa")
 	{
 	StartCoroutine(SpeedDown());
 	}
