@@ -16,8 +16,8 @@ public class TextureTilingXY : MonoBehaviour {
 		GetComponent<Renderer>().material.mainTextureScale = scale;
 
 		float y = transform.lossyScale.y * ScaleToTiles;
-		Vector2 pos = GetComponent<Renderer>().material.mainTextureScale;
-		pos.y = y;
-		  GetComponent<Renderer>().material.mainTextureScale = pos;
+		Vector2 tiling = GetComponent<Renderer>().material.mainTextureScale;
+		tiling.y = y;
+		  GetComponent<Renderer>().material.mainTextureScale = tiling;
 	}
 }

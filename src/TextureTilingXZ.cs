@@ -14,8 +14,8 @@ public class TextureTilingXZ : MonoBehaviour {
 
 		// Z scale drives the second texture axis because a flat plane's depth runs along z.
 		float z = transform.lossyScale.z * ScaleToTiles;
-		Vector2 pos = GetComponent<Renderer>().material.mainTextureScale;
-		pos.y = z;
-		  GetComponent<Renderer>().material.mainTextureScale = pos;
+		Vector2 tiling = GetComponent<Renderer>().material.mainTextureScale;
+		tiling.y = z;
+		  GetComponent<Renderer>().material.mainTextureScale = tiling;
 	}
 }
