@@ -8,10 +8,10 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/JOBS.md, and the rules those jobs rest on, through the example's scenes
+/// A test for each thing the game does, and the rules those rest on, through the example's scenes
 /// and the engine stand-in's frame step with a fixed frame time of 0.02 s.
 /// </summary>
-public class Jobs
+public class GameTests
 {
 	static Player player => GameObject.Find("Player").GetComponent<Player>();
 	static PC PC1 => GameObject.Find("PC1").GetComponent<PC>();
