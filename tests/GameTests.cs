@@ -291,6 +291,7 @@ public class GameTests
 		}
 		car.transform.rotation = Quaternion.identity;
 		car.target.position = car.transform.position + car.transform.forward * 100000;
+		Run(0.02f);
 		car.moveSpeed = 125;
 		Run(5);
 		Assert.Equal(new[] { 130f, 131 }, Speeds(() => car.moveSpeed, 2).Distinct().OrderBy(speed => speed));
